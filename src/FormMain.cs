@@ -688,6 +688,9 @@ namespace GX_3R_Program_Loader
 			}
 			else if (e.ReceiveArray[0] == (byte)ASCIICONSTS.R)
 			{
+                // Cleared before the state changes: once it is enumTranseReady, btnGO_Click may
+                // already wait in WaiRespons, which must not take this 'R' for the reply.
+                m_RcvBuffer.Clear();
                 // A frame starting with ASCIICONSTS.R makes the device ready, both from the idle
                 // states and during preparing. This is what lets btnGO skip the request.
                 if (m_State == ProcState.enumWait || m_State == ProcState.enumConnect || m_State == ProcState.enumNop)
@@ -700,7 +703,6 @@ namespace GX_3R_Program_Loader
                     m_State = ProcState.enumTranseReady;
                     EnableGo(true);
 				}
-                m_RcvBuffer.Clear();
             }
             else if (m_State == ProcState.enumNop && e.ReceiveArray[0] == (byte)ASCIICONSTS.N)
             {
