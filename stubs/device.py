@@ -16,15 +16,12 @@ import shutil
 import signal
 import socket
 import sys
+import time
 import tty
 from xml.sax.saxutils import escape, quoteattr
 
 STX, EOT, ACK = 0x02, 0x04, 0x06
 LOADER_FRAMES = {b'ADDR': 9, b'DATA': 261, b'END ': 5}
-
-
-def log(text):
-    print(text, flush=True)
 
 
 def text_frame(command):
@@ -36,8 +33,12 @@ def text_frame(command):
 class Instrument:
     """The instrument as one link sees it: the text protocol, or its loader after WU/W8."""
 
-    def __init__(self, args):
+    def log(self, text):
+        print('%s: %s' % (self.link, text), flush=True)
+
+    def __init__(self, args, link):
         self.args = args
+        self.link = link
         self.loader = False
         self.buffer = b''
         self.address = 0
@@ -57,53 +58,55 @@ class Instrument:
                 if len(self.buffer) < (length or 4):
                     return
                 if length is None:
-                    log('unknown byte %02X' % self.buffer[0])
+                    self.log('unknown byte %02X' % self.buffer[0])
                     self.buffer = self.buffer[1:]
                     continue
                 frame, self.buffer = self.buffer[:length], self.buffer[length:]
                 send(self.load(frame))
             else:
-                log('unknown byte %02X' % self.buffer[0])
+                self.log('unknown byte %02X' % self.buffer[0])
                 self.buffer = self.buffer[1:]
 
     def text(self, frame, send):
         command = frame[5:-4]
         if self.loader:
-            log('text query in the loader: N')
+            self.log('text query in the loader: N')
             send(b'N')
         elif text_frame(command) != frame:
-            log('bad text frame %r' % frame)
+            self.log('bad text frame %r' % frame)
         else:
-            log(command.decode('ascii', 'replace'))
+            self.log(command.decode('ascii', 'replace'))
             name = command[:5]
             if name == b'RC,R,':
                 send(text_frame(name + self.args.model.encode()))
             elif name == b'EN,R,':
                 send(text_frame(name + self.args.en.encode('latin-1')))
             elif name in (b'WU,W,', b'W8,W,'):
-                send(text_frame(name + bytes([ACK])) + b'R')
+                send(text_frame(name + bytes([ACK])))
+                time.sleep(0.2)  # the loader starting up
+                send(b'R')
                 self.loader = True
 
     def load(self, frame):
         """Checks a loader frame's sum (all its bytes add up to zero) and answers it."""
         name = frame[:4]
         if sum(frame) & 0xFF:
-            log('%s bad checksum: N' % name.decode())
+            self.log('%s bad checksum: N' % name.decode())
             return b'N'
         if name == b'ADDR':
             self.address = int.from_bytes(frame[4:8], 'big')
             self.image = []
-            log('ADDR %08X' % self.address)
+            self.log('ADDR %08X' % self.address)
         elif name == b'DATA':
             self.image.append((self.address, frame[4:-1]))
             self.address += len(frame) - 5
-            log('DATA %d' % len(self.image))
+            self.log('DATA %d' % len(self.image))
         else:
             with open(self.args.image, 'w') as image:
                 for address, data in self.image:
                     image.write('%08X %s\n' % (address, data.hex().upper()))
             self.loader = False
-            log('END')
+            self.log('END')
         return b'A'
 
 
@@ -137,8 +140,8 @@ def main():
     created = register(os.environ['MONO_REGISTRY_PATH'], args.vidpid, port)
     try:
         listener = socket.create_server(('localhost', args.irda_port))
-        log('serial %s irda %d' % (port, listener.getsockname()[1]))
-        serial, infrared, client = Instrument(args), Instrument(args), None
+        print('serial %s irda %d' % (port, listener.getsockname()[1]), flush=True)
+        serial, infrared, client = Instrument(args, 'serial'), Instrument(args, 'irda'), None
         while True:
             ready = select.select([master, listener] + ([client] if client else []), [], [])[0]
             if master in ready:
