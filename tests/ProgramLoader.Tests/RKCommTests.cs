@@ -43,20 +43,39 @@ namespace ProgramLoader.Tests
 		}
 
 		/// <summary>
-		/// A text frame is handed on whole even when it comes in two reads; the bytes before and
-		/// after it in a read come in their own events. The link's end raises OnDisconnect.
+		/// An RKComm on the infrared link to a peer that the test scripts, with what its events
+		/// hand on recorded as text.
 		/// </summary>
-		[Fact]
-		public void TextFramesAreHandedOnWholeAndApart()
+		private static RKComm Connect(TcpListener peer, List<string> events)
 		{
-			TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
-			peer.Start();
 			Environment.SetEnvironmentVariable("IRDA_STANDIN", "localhost:" + ((IPEndPoint)peer.LocalEndpoint).Port);
-			List<string> events = new List<string>();
 			RKComm comm = new RKComm("IrDA", 200);
 			comm.OnComm += (sender, e) => { lock (events) events.Add(Encoding.ASCII.GetString(e.ReceiveArray)); };
 			comm.OnDisconnect += (sender, e) => { lock (events) events.Add("disconnect"); };
 			comm.Connect(new byte[4]);
+			return comm;
+		}
+
+		/// <summary>
+		/// A text frame is handed on whole even when it comes in two reads; the bytes before and
+		/// after it in a read come in their own events. Only a link that ends, not Close, raises
+		/// OnDisconnect.
+		/// </summary>
+		[Fact]
+		public void TextFramesAreHandedOnWholeAndOnlyALostLinkDisconnects()
+		{
+			TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
+			peer.Start();
+			List<string> events = new List<string>();
+			RKComm closed = Connect(peer, events);
+			using (peer.AcceptSocket())
+			{
+				closed.Close();
+				Thread.Sleep(500);
+			}
+			Assert.Empty(events);
+
+			Connect(peer, events);
 			using (Socket link = peer.AcceptSocket())
 			{
 				link.Send(Encoding.ASCII.GetBytes("A\u00020001WU,W,"));
@@ -67,25 +86,6 @@ namespace ProgramLoader.Tests
 			peer.Stop();
 			Harness.WaitFor(() => events.Contains("disconnect"), () => "OnDisconnect");
 			Assert.Equal(new[] { "A", "\u00020001WU,W,\u0006\u000341\u0004", "R", "disconnect" }, events);
-		}
-
-		[Fact]
-		public void CloseRaisesNoDisconnect()
-		{
-			TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
-			peer.Start();
-			Environment.SetEnvironmentVariable("IRDA_STANDIN", "localhost:" + ((IPEndPoint)peer.LocalEndpoint).Port);
-			int disconnects = 0;
-			RKComm comm = new RKComm("IrDA", 200);
-			comm.OnDisconnect += (sender, e) => disconnects++;
-			comm.Connect(new byte[4]);
-			using (Socket link = peer.AcceptSocket())
-			{
-				comm.Close();
-				Thread.Sleep(500);
-			}
-			peer.Stop();
-			Assert.Equal(0, disconnects);
 		}
 	}
 }
