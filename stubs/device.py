@@ -33,9 +33,6 @@ def text_frame(command):
 class Instrument:
     """The instrument as one link sees it: the text protocol, or its loader after WU/W8."""
 
-    def log(self, text):
-        print('%s: %s' % (self.link, text), flush=True)
-
     def __init__(self, args, link):
         self.args = args
         self.link = link
@@ -43,6 +40,9 @@ class Instrument:
         self.buffer = b''
         self.address = 0
         self.image = []
+
+    def log(self, text):
+        print('%s: %s' % (self.link, text), flush=True)
 
     def receive(self, data, send):
         self.buffer += data
@@ -53,14 +53,10 @@ class Instrument:
                     return
                 frame, self.buffer = self.buffer[:end + 1], self.buffer[end + 1:]
                 self.text(frame, send)
-            elif self.loader:
-                length = LOADER_FRAMES.get(self.buffer[:4])
-                if len(self.buffer) < (length or 4):
+            elif self.loader and (len(self.buffer) < 4 or self.buffer[:4] in LOADER_FRAMES):
+                length = LOADER_FRAMES.get(self.buffer[:4], 4)
+                if len(self.buffer) < length:
                     return
-                if length is None:
-                    self.log('unknown byte %02X' % self.buffer[0])
-                    self.buffer = self.buffer[1:]
-                    continue
                 frame, self.buffer = self.buffer[:length], self.buffer[length:]
                 send(self.load(frame))
             else:

@@ -120,15 +120,15 @@ namespace ProgramLoader.Tests
 					form.WaitForStatus(OnLine);
 					Assert.Equal("irda: RC,R,", device.Lines[1]);
 
-					form.Ui(() => { form.Find<RadioButton>("rdoSub").PerformClick(); return 0; });
+					form.Ui(() => form.Find<RadioButton>("rdoSub").PerformClick());
 					Assert.Equal("", form.Ui(() => form.Find<TextBox>("tbxSFile").Text));
 					Assert.Equal("Success: Transfer Completed", form.Go(file));
 					Assert.Equal(new[] { "00000000 11223344" + String.Concat(Enumerable.Repeat("FF", 252)) }, File.ReadAllLines(device.Image));
 					Assert.Contains("irda: W8,W,", device.Lines);
 
-					form.Ui(() => { form.Find<RadioButton>("rdoMain").PerformClick(); return 0; });
+					form.Ui(() => form.Find<RadioButton>("rdoMain").PerformClick());
 					Assert.Equal("chosen-for-main.mot", form.Ui(() => form.Find<TextBox>("tbxSFile").Text));
-					form.Ui(() => { form.Find<RadioButton>("rdoSub").PerformClick(); return 0; });
+					form.Ui(() => form.Find<RadioButton>("rdoSub").PerformClick());
 					Assert.Equal(file, form.Ui(() => form.Find<TextBox>("tbxSFile").Text));
 				}
 			}

@@ -197,6 +197,11 @@ namespace ProgramLoader.Tests
 			return (T)Form.Invoke(get);
 		}
 
+		public void Ui(Action act)
+		{
+			Form.Invoke(act);
+		}
+
 		/// <summary>
 		/// A control of the form by its name; on the UI thread only.
 		/// </summary>
