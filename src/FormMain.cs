@@ -291,6 +291,11 @@ namespace GX_3R_Program_Loader
                         Thread.Sleep(1);
                         Application.DoEvents();
                     } while (timeout >= DateTime.Now);
+
+                    if (timeout < DateTime.Now)
+                    {
+                        throw new RKException("No response (Timeout)");
+                    }
                 }
 
                 //ここまで来たら遷移準備ができている

@@ -80,7 +80,8 @@ class Instrument:
             elif name in (b'WU,W,', b'W8,W,'):
                 send(text_frame(name + bytes([ACK])))
                 time.sleep(0.2)  # the loader starting up
-                send(b'R')
+                if not self.args.silent_loader:
+                    send(b'R')
                 self.loader = True
 
     def load(self, frame):
@@ -125,6 +126,7 @@ def main():
     parser.add_argument('--irda-port', type=int, required=True, help='loopback TCP port; 0 picks one')
     parser.add_argument('--image', required=True, help='file that END writes the received data to')
     parser.add_argument('--en', default='0', help="the byte that EN answers; '0' allows rewriting")
+    parser.add_argument('--silent-loader', action='store_true', help="the loader starts without sending 'R'")
     args = parser.parse_args()
     signal.signal(signal.SIGTERM, lambda *_: sys.exit(0))
 

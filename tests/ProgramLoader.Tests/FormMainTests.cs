@@ -151,6 +151,18 @@ namespace ProgramLoader.Tests
 			}
 		}
 
+		[Fact]
+		public void GoStopsWhenTheLoaderNeverSignalsReady()
+		{
+			using (Device device = new Device(m_Folder, "--silent-loader"))
+			using (Running form = new Running())
+			{
+				form.WaitForStatus(OnLine);
+				Assert.Equal("Transmit error: No response (Timeout)", form.Go(MainFile()));
+				Assert.DoesNotContain("serial: ADDR FFF80000", device.Lines);
+			}
+		}
+
 		[Theory]
 		[InlineData("--model OTHER", " Target Fail !!!")]
 		[InlineData("--en 1", " Rewriting prohibited !!!")]
