@@ -475,10 +475,11 @@ namespace GX_3R_Program_Loader
 
                     sendstr += CalculateSum(sendstr);
                     sendstr += ((char)0x04).ToString();
-                    m_Comm.Send(sendstr);
                     // enumNop stops the query being resent every tick until Comm_OnComm handles
-                    // the reply.
+                    // the reply. It is set before the send, so a quick reply's state is not
+                    // overwritten.
                     m_State = ProcState.enumNop;
+                    m_Comm.Send(sendstr);
                     break;
 
                 case ProcState.enumENCheck:
@@ -489,8 +490,8 @@ namespace GX_3R_Program_Loader
                         sendstr += ((char)0x03).ToString();
                         sendstr += CalculateSum(sendstr);
                         sendstr += ((char)0x04).ToString();
-                        m_Comm.Send(sendstr);
                         m_State = ProcState.enumNop;
+                        m_Comm.Send(sendstr);
                     }
                     break;
 
