@@ -178,10 +178,12 @@ namespace GX_3R_Program_Loader
 			stream.ReadTimeout = m_SearchCycle;
 			m_Frame.Clear();
 			m_Stream = stream;
+			// Raised before the reader starts, so a link that ends at once is seen to connect and
+			// then to disconnect, never the other way round.
+			Raise(OnConnect, new byte[0]);
 			m_Reader = new Thread(Read);
 			m_Reader.IsBackground = true;
 			m_Reader.Start(stream);
-			Raise(OnConnect, new byte[0]);
 		}
 
 		private void Read(object link)

@@ -144,12 +144,8 @@ def main():
             ready = select.select([master, listener] + ([client] if client else []), [], [])[0]
             if master in ready:
                 serial.receive(os.read(master, 4096), lambda data: os.write(master, data))
-            if listener in ready:
-                connection = listener.accept()[0]
-                if client:
-                    connection.close()
-                else:
-                    client, infrared.buffer = connection, b''
+            # A link that ended is let go before a new one is taken, so a look (a connection
+            # closed at once) that is followed by a connection doesn't refuse that connection.
             if client in ready:
                 try:
                     data = client.recv(4096)
@@ -160,6 +156,12 @@ def main():
                 else:
                     client.close()
                     client = None
+            if listener in ready:
+                connection = listener.accept()[0]
+                if client:
+                    connection.close()
+                else:
+                    client, infrared.buffer = connection, b''
     finally:
         os.remove(created[0])
         shutil.rmtree(created[1])
