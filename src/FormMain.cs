@@ -19,7 +19,7 @@ namespace GX_3R_Program_Loader
         private const int DataFrameLen = 256;
         private RKComm m_Comm;
 		/// <summary>
-		/// Synchronized because Comm_OnComm enqueues from the comm event while WaiRespons dequeues
+		/// Synchronized because Comm_OnComm enqueues from the comm event while WaitResponse dequeues
 		/// on the UI thread.
 		/// </summary>
 		Queue m_RcvBuffer = Queue.Synchronized(new Queue());
@@ -349,7 +349,7 @@ namespace GX_3R_Program_Loader
                 cmd[8] = CheckSum(cmd, 8);
 
                 m_Comm.Send(cmd);
-                WaiRespons(ref sctr);
+                WaitResponse(ref sctr);
 
 
                 sdata[0] = (byte)'D';
@@ -376,7 +376,7 @@ namespace GX_3R_Program_Loader
                     Array.Copy(framedata, 0, sdata, 4, framedata.Length);
                     sdata[4 + DataFrameLen] = CheckSum(sdata, 4 + DataFrameLen);
                     m_Comm.Send(sdata);
-                    WaiRespons(ref sctr);
+                    WaitResponse(ref sctr);
                     topaddr += DataFrameLen;
                     // The loop ends at whichever comes first, end of file data or endaddr. For
                     // example, top 0x1000 and break 0x1400 gives at most 4 frames.
@@ -387,7 +387,7 @@ namespace GX_3R_Program_Loader
                 }
 
                 m_Comm.Send(edata);
-                WaiRespons(ref sctr);
+                WaitResponse(ref sctr);
 
                 MessageBox.Show("Transfer Completed", "Success", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
@@ -531,7 +531,7 @@ namespace GX_3R_Program_Loader
 		/// Every byte must be 'A'; any other byte throws. RecvCtr keeps counting across the ADDR,
 		/// DATA and END frames.
 		/// </summary>
-		private void WaiRespons(ref ushort RecvCtr)
+		private void WaitResponse(ref ushort RecvCtr)
 		{
 			DateTime timeout;
 			char rstatus = 'i';
@@ -640,7 +640,7 @@ namespace GX_3R_Program_Loader
 		private void Comm_OnComm(object sender, SerialEventArgs e)
 		{//受信時
 			// Every received byte is queued before the first byte is examined. Frame branches
-			// clear the queue afterwards so text replies never reach WaiRespons.
+			// clear the queue afterwards so text replies never reach WaitResponse.
 			foreach (byte b in e.ReceiveArray)
 			{
 				m_RcvBuffer.Enqueue(b);
@@ -695,7 +695,7 @@ namespace GX_3R_Program_Loader
 			else if (e.ReceiveArray[0] == (byte)ASCIICONSTS.R)
 			{
                 // Cleared before the state changes: once it is enumTranseReady, btnGO_Click may
-                // already wait in WaiRespons, which must not take this 'R' for the reply.
+                // already wait in WaitResponse, which must not take this 'R' for the reply.
                 m_RcvBuffer.Clear();
                 // A frame starting with ASCIICONSTS.R makes the device ready, both from the idle
                 // states and during preparing. This is what lets btnGO skip the request.
