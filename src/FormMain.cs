@@ -28,7 +28,7 @@ namespace GX_3R_Program_Loader
 		ProcState m_State = ProcState.enumWait;
 
         IniFile m_INI;
-        string m_ApplicationStartupPath;
+        string m_WorkingDirectory;
         private bool m_en = true;
 
 
@@ -72,8 +72,8 @@ namespace GX_3R_Program_Loader
             }
 
             // The INI is resolved against the working directory, not the executable's folder.
-            m_ApplicationStartupPath = Directory.GetCurrentDirectory();
-            m_INI = new IniFile(Path.Combine(m_ApplicationStartupPath, Application.ProductName + ".ini"));
+            m_WorkingDirectory = Directory.GetCurrentDirectory();
+            m_INI = new IniFile(Path.Combine(m_WorkingDirectory, Application.ProductName + ".ini"));
             // "NA" marks a missing key. Defaults are written only for keys that are absent, so
             // existing values are never overwritten.
             if (m_INI.GetValue("COMM", "PORT", "NA") == "NA")
