@@ -127,7 +127,7 @@ namespace GX_3R_Program_Loader
                 searchCycle = Properties.Settings.Default.COMM_IRDA_CYCLE_TIME;
             }
 
-            this.Text = "ALTEVIO GX-3R Program Loader (Pno.06091)";
+            this.Text = "ALTEVIO GX-3R Program Loader (Pno." + PNO + ")";
 
             cbxPort.Items.Clear();
             // The list is rebuilt, so the designer's "IrDA" item only stays when GetIrDA returns a
@@ -239,7 +239,7 @@ namespace GX_3R_Program_Loader
                     m_State = ProcState.enumTranseContact;
                     // "WU" targets the main processor and "W8" the sub processor. The frame is
                     // STX, "0001", the command, ETX, the two-digit sum and then EOT.
-                    string sendstr = (char)0x02 + "0001";
+                    string sendstr = (char)ASCIICONSTS.STX + "0001";
                     if (rdoMain.Checked)
                     {
                         sendstr += "WU,W,";
@@ -250,7 +250,7 @@ namespace GX_3R_Program_Loader
                     }
                     sendstr += ((char)0x03).ToString();
                     sendstr += CalculateSum(sendstr);
-                    sendstr += ((char)0x04).ToString();
+                    sendstr += ((char)ASCIICONSTS.EOT).ToString();
                     m_Comm.Send(sendstr);
                     // The first wait of 3 s is for the ACK reply, which Comm_OnComm turns into
                     // enumTransePreparing. The second wait of 10 s is for the ready frame that
@@ -470,11 +470,11 @@ namespace GX_3R_Program_Loader
 
                 case ProcState.enumConnect:
                     tsslState.Text = " Connect...";
-                    sendstr = (char)0x02 + "0001RC,R,";
+                    sendstr = (char)ASCIICONSTS.STX + "0001RC,R,";
                     sendstr += ((char)0x03).ToString();
 
                     sendstr += CalculateSum(sendstr);
-                    sendstr += ((char)0x04).ToString();
+                    sendstr += ((char)ASCIICONSTS.EOT).ToString();
                     // enumNop stops the query being resent every tick until Comm_OnComm handles
                     // the reply. It is set before the send, so a quick reply's state is not
                     // overwritten.
@@ -486,10 +486,10 @@ namespace GX_3R_Program_Loader
                     if (m_en)
                     {
                         tsslState.Text = " Connect...";
-                        sendstr = (char)0x02 + "0001EN,R,";
+                        sendstr = (char)ASCIICONSTS.STX + "0001EN,R,";
                         sendstr += ((char)0x03).ToString();
                         sendstr += CalculateSum(sendstr);
-                        sendstr += ((char)0x04).ToString();
+                        sendstr += ((char)ASCIICONSTS.EOT).ToString();
                         m_State = ProcState.enumNop;
                         m_Comm.Send(sendstr);
                     }
