@@ -438,7 +438,6 @@ namespace GX_3R_Program_Loader
             // Disabled during the tick so a slow IrDA discovery cannot overlap the next 500 ms
             // tick.
             timer1.Enabled = false;
-            const int searchmod = 0;
             string sendstr;
 
             switch (m_State)
@@ -454,7 +453,7 @@ namespace GX_3R_Program_Loader
                             m_State = ProcState.enumConnectIng;
                             // Only the first discovered IrDA device is used. USB ports are not
                             // connected here, and leaving enumWait waits on OnConnect.
-                            m_Comm.Connect(devices[searchmod].DeviceAddress);
+                            m_Comm.Connect(devices[0].DeviceAddress);
                         }
                     }
 
@@ -664,7 +663,7 @@ namespace GX_3R_Program_Loader
 				{
                     // Index 10 is the first byte after STX and "0001EN,R,". 0x15 or '0' allows
                     // rewriting, and anything else stops with enumENStop.
-                    if (e.ReceiveArray[10] == (byte)0x15 || e.ReceiveArray[10] == (byte)'0')
+                    if (e.ReceiveArray[10] == 0x15 || e.ReceiveArray[10] == '0')
                     {
                         m_State = ProcState.enumOnLine;
                     }
@@ -731,7 +730,7 @@ namespace GX_3R_Program_Loader
 
 		private void rdoMain_CheckedChanged(object sender, EventArgs e)
 		{
-            string sfile = m_INI["FILE", "ROM_FILE"]; ;
+            string sfile = m_INI["FILE", "ROM_FILE"];
             tbxSFile.Text = sfile;
 		}
 	}
